@@ -43,7 +43,7 @@ namespace OBSAREL.Utils
         public OBSARELMessageBox()
         {
             // Resources.Culture is static, so this choice applies to every later resource lookup,
-            // not only to this form. Only this constructor sets it.
+            // not only to this form. Every other constructor ends here too.
             if (ClientHelper.LANG != "zh-CN")
                 Resources.Culture = CultureInfo.GetCultureInfo(ClientHelper.LANG);
             InitializeComponent();
@@ -77,9 +77,9 @@ namespace OBSAREL.Utils
         }
 
         public OBSARELMessageBox(string messages, string buttonType, string iconType, string caption,string[] buttonTexts = null)
+            : this()
         {
            
-            InitializeComponent();
             messageLabel.Text = messages;
 
             // Type strings are compared by content, so a literal such as "ok" matches too.
@@ -156,8 +156,8 @@ namespace OBSAREL.Utils
             else
             {
                 // YesNoCancel and any unrecognised button type end up here. No is centred, with
-                // Yes and Cancel buttonDistance away on each side. Only No takes custom text, from
-                // index 1. Yes and Cancel always use the resource text.
+                // Yes and Cancel buttonDistance away on each side. Yes, No and Cancel take custom
+                // text from indexes 0, 1 and 2.
                 this.Text = caption;
                 Button noBtn = new Button();
                 if (buttonTexts != null && buttonTexts.Length >= 2)
@@ -170,15 +170,21 @@ namespace OBSAREL.Utils
                 noBtn.Height = buttonHeight;
 
                 Button yesBtn = new Button();
-                yesBtn.Text = Resources.YES;
+                if (buttonTexts != null && buttonTexts.Length >= 1)
+                    yesBtn.Text = buttonTexts[0];
+                else
+                    yesBtn.Text = Resources.YES;
                 yesBtn.Location = new Point(noBtn.Location.X - buttonDistance - buttonWidth, 120);
                 yesBtn.Click += new EventHandler(yesButton_Click);
                 yesBtn.Width = buttonWidth;
                 yesBtn.Height = buttonHeight;
 
                 Button cancelBtn = new Button();
-                cancelBtn.Text = Resources.CANCEL;
-                cancelBtn.Location = new Point(noBtn.Location.X + buttonDistance, 120);
+                if (buttonTexts != null && buttonTexts.Length >= 3)
+                    cancelBtn.Text = buttonTexts[2];
+                else
+                    cancelBtn.Text = Resources.CANCEL;
+                cancelBtn.Location = new Point(noBtn.Location.X + buttonWidth + buttonDistance, 120);
                 cancelBtn.Click += new EventHandler(cancelButton_Click);
                 cancelBtn.Width = buttonWidth;
                 cancelBtn.Height = buttonHeight;
