@@ -285,7 +285,7 @@ namespace OBSAREL.Utils
                 // missing or the end tag comes before the start tag. For example, "a<b>xy</b>"
                 // with "<b>" and "</b>" gives startIndex 1, start 4 and endIndex 6, which returns
                 // "xy".
-                if (!string.IsNullOrEmpty(html) && html.IndexOf(startTag) > 0 && html.IndexOf(endTag) > 0 && html.IndexOf(endTag) > html.IndexOf(startTag))
+                if (!string.IsNullOrEmpty(html) && html.IndexOf(startTag) >= 0 && html.IndexOf(endTag) > 0 && html.IndexOf(endTag) > html.IndexOf(startTag))
                 {
                     int startIndex = html.IndexOf(startTag);
                     int endIndex = html.IndexOf(endTag);
@@ -333,9 +333,9 @@ namespace OBSAREL.Utils
                 return "00";
             if (str.Length % 2 != 0)
             {
-                // An odd-length input gets a "0" inserted before its last digit. "12345" becomes
-                // "123405", and the result is "053412".
-                str = str.Substring(0, str.Length - 1) + "0" + str.Substring(str.Length - 1);
+                // An odd-length input is a number whose leading zero is left off. "12345" becomes
+                // "012345", and the result is "452301".
+                str = "0" + str;
             }
             Int32 hexLength = str.Length / 2;
             string backStr = "";
