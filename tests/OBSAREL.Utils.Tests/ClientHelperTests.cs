@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 namespace OBSAREL.Utils.Tests
@@ -27,6 +29,32 @@ namespace OBSAREL.Utils.Tests
             Assert.Throws<Exception>(() => ClientHelper.StringToBytes("0AF"));
             Exception notHex = Assert.Throws<Exception>(() => ClientHelper.StringToBytes("0AZZ"));
             Assert.Contains("位置3处", notHex.Message);
+        }
+
+        [Fact]
+        public void GetFullIpCityReadsIpAndCityFromTheIp138StandIn()
+        {
+            IWebProxy before = WebRequest.DefaultWebProxy;
+            TcpListener standIn = Ip138.Program.Start(0);
+            try
+            {
+                WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)standIn.LocalEndpoint).Port);
+                string ip, city;
+
+                Assert.Equal("您的IP是：[127.0.0.1] 来自：本机地址", ClientHelper.GetFullIpCity(out ip, out city));
+                Assert.Equal("127.0.0.1", ip);
+                Assert.Equal("本机地址", city);
+
+                standIn.Stop();
+                Assert.Null(ClientHelper.GetFullIpCity(out ip, out city));
+                Assert.Null(ip);
+                Assert.Null(city);
+            }
+            finally
+            {
+                standIn.Stop();
+                WebRequest.DefaultWebProxy = before;
+            }
         }
     }
 }
