@@ -57,6 +57,17 @@ namespace OBSAREL.Utils.Tests
             }
         }
 
+        [Fact]
+        public void AlertAndPromptShowAMessageBox()
+        {
+            Dialogs alert = Dialogs.Click("OK");
+            ClientHelper.Alert("done");
+            Assert.Equal("提示", alert.Caption);
+
+            Dialogs.Click("Cancel");
+            Assert.Equal(DialogResult.Cancel, ClientHelper.Prompt("go on?"));
+        }
+
         private static DialogResult Show(string buttonType, string click)
         {
             Dialogs.Click(click);
