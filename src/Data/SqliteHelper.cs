@@ -96,6 +96,7 @@ namespace OBSAREL.Data
             {
                 m_Cmd.CommandType = CommandType.Text;
                 m_Cmd.CommandText = strSql;
+                m_Cmd.Parameters.Clear();
                 m_Cmd.Parameters.Add(param, DbType.Binary).Value = data;
                 if (m_Conn.State == ConnectionState.Closed)
                     m_Conn.Open();
@@ -233,9 +234,9 @@ namespace OBSAREL.Data
             return objDataTable;
         }
         /// <summary>
-        /// 获取DataTable(存储过程方式)
+        /// 获取DataTable(参数化SQL方式)
         /// </summary>
-        /// <param name="strProcedureName">存储过程名称</param>
+        /// <param name="strProcedureName">SQL语句</param>
         /// <param name="inputParameters">SQL参数数组</param>
         /// <returns>DataTable</returns>
         public DataTable GetDataTable(string strProcedureName, SQLiteParameter[] inputParameters)
@@ -244,7 +245,7 @@ namespace OBSAREL.Data
             SQLiteDataAdapter objAdapter = null;
             try
             {
-                m_Cmd.CommandType = CommandType.StoredProcedure;
+                m_Cmd.CommandType = CommandType.Text;
                 m_Cmd.CommandText = strProcedureName;
                 objAdapter = new SQLiteDataAdapter(m_Cmd);
                 m_Cmd.Parameters.Clear();

@@ -157,6 +157,7 @@ namespace OBSAREL.Utils
                 {
                     mimetype = regkey.GetValue("Content Type").ToString();
                 }
+                regkey.Close();
 
             }
 
@@ -256,6 +257,7 @@ namespace OBSAREL.Utils
                 // machine's local encoding.
                 StreamReader sr = new StreamReader(request.GetResponse().GetResponseStream(), Encoding.Default);
                 string html = sr.ReadToEnd();
+                sr.Close();
                 if (!string.IsNullOrWhiteSpace(html))
                 {
                     result = GetHtmlTag(html, "<center>", "</center>");

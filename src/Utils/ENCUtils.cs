@@ -44,6 +44,7 @@ namespace OBSAREL.Utils
 
         public static byte[] dec(byte[] KEYBytes, byte[] IVBytes, byte[] datas)
         {
+            System.Array.Resize(ref KEYBytes, (KEYBytes.Length + 15) / 16 * 16);
             MemoryStream ms = new MemoryStream();
             Rijndael rd = System.Security.Cryptography.Rijndael.Create();
             rd.Key = KEYBytes;

@@ -25,6 +25,7 @@ namespace OBSAREL.Utils
             FileInfo[] filenames = directory.GetFiles();
 
             ZipOutputStream stream = new ZipOutputStream(File.Create(ZipedFile));
+            stream.SetLevel(CompressionLevel);
             
             if (!string.IsNullOrEmpty(password))
             {

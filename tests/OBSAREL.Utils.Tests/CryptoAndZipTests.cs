@@ -19,6 +19,7 @@ namespace OBSAREL.Utils.Tests
 
             Assert.Equal(16, cipher.Length);
             Assert.Equal(data.Concat(new byte[8]), ENCUtils.dec("0123456789abcdef", "fedcba9876543210", cipher));
+            Assert.Equal(data.Concat(new byte[8]), ENCUtils.dec("short", "fedcba9876543210", ENCUtils.enc("short", "fedcba9876543210", data)));
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using OBSAREL.Data;
 using Xunit;
 
@@ -48,6 +50,10 @@ namespace OBSAREL.Utils.Tests
             db.ExecDataBySql("INSERT INTO T (ID, DATA) VALUES (1, @data)", "@data", data);
 
             Assert.Equal(data, (byte[])db.GetSingleObject("SELECT DATA FROM T"));
+
+            db.ExecDataBySql("INSERT INTO T (ID, DATA) VALUES (2, ?)", "@other", new byte[] { 9 });
+
+            Assert.Equal(new byte[] { 9 }, (byte[])db.GetSingleObject("SELECT DATA FROM T WHERE ID = 2"));
         }
 
         [Fact]
@@ -65,9 +71,14 @@ namespace OBSAREL.Utils.Tests
         }
 
         [Fact]
-        public void GetDataTableByProcedureIsNotSupported()
+        public void GetDataTableWithParametersReadsTheMatchingRows()
         {
-            Assert.Throws<NotSupportedException>(() => db.GetDataTable("P_MODULES", new SQLiteParameter[0]));
+            db.ExecDataBySql("INSERT INTO T (ID, NAME) VALUES (1, 'a')");
+            db.ExecDataBySql("INSERT INTO T (ID, NAME) VALUES (2, 'b')");
+
+            DataTable table = db.GetDataTable("SELECT NAME FROM T WHERE ID = @id", new[] { new SQLiteParameter("@id", 2) });
+
+            Assert.Equal("b", table.Rows.Cast<DataRow>().Single()["NAME"]);
         }
     }
 }
