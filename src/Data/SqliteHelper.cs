@@ -236,17 +236,17 @@ namespace OBSAREL.Data
         /// <summary>
         /// 获取DataTable(参数化SQL方式)
         /// </summary>
-        /// <param name="strProcedureName">SQL语句</param>
+        /// <param name="strSql">SQL语句</param>
         /// <param name="inputParameters">SQL参数数组</param>
         /// <returns>DataTable</returns>
-        public DataTable GetDataTable(string strProcedureName, SQLiteParameter[] inputParameters)
+        public DataTable GetDataTable(string strSql, SQLiteParameter[] inputParameters)
         {
             DataTable objDataTable = new DataTable();
             SQLiteDataAdapter objAdapter = null;
             try
             {
                 m_Cmd.CommandType = CommandType.Text;
-                m_Cmd.CommandText = strProcedureName;
+                m_Cmd.CommandText = strSql;
                 objAdapter = new SQLiteDataAdapter(m_Cmd);
                 m_Cmd.Parameters.Clear();
                 foreach (SQLiteParameter para in inputParameters)
