@@ -25,7 +25,7 @@ namespace OBSAREL.Utils
 
         private System.Windows.Forms.PictureBox icon;
 
-        private System.Windows.Forms.PictureBox pictureBox2;
+        private System.Windows.Forms.PictureBox iconTile;
 
         private System.Windows.Forms.Label messageLabel;
 
@@ -269,10 +269,10 @@ namespace OBSAREL.Utils
         private void InitializeComponent()
         {
             this.icon = new System.Windows.Forms.PictureBox();
-            this.pictureBox2 = new System.Windows.Forms.PictureBox();
+            this.iconTile = new System.Windows.Forms.PictureBox();
             this.messageLabel = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.icon)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.iconTile)).BeginInit();
             this.SuspendLayout();
             // 
             // icon
@@ -287,15 +287,15 @@ namespace OBSAREL.Utils
             this.icon.TabStop = false;
             this.icon.Click += new System.EventHandler(this.icon_Click);
             // 
-            // pictureBox2
+            // iconTile
             // 
-            this.pictureBox2.BackColor = System.Drawing.Color.Transparent;
-            this.pictureBox2.BackgroundImage = Resources.prompt_icon_tile;
-            this.pictureBox2.Location = new System.Drawing.Point(175, 18);
-            this.pictureBox2.Name = "pictureBox2";
-            this.pictureBox2.Size = new System.Drawing.Size(294, 49);
-            this.pictureBox2.TabIndex = 1;
-            this.pictureBox2.TabStop = false;
+            this.iconTile.BackColor = System.Drawing.Color.Transparent;
+            this.iconTile.BackgroundImage = Resources.prompt_icon_tile;
+            this.iconTile.Location = new System.Drawing.Point(175, 18);
+            this.iconTile.Name = "iconTile";
+            this.iconTile.Size = new System.Drawing.Size(294, 49);
+            this.iconTile.TabIndex = 1;
+            this.iconTile.TabStop = false;
             // 
             // messageLabel
             // 
@@ -317,7 +317,7 @@ namespace OBSAREL.Utils
             this.ClientSize = new System.Drawing.Size(512, 151);
             this.ControlBox = false;
             this.Controls.Add(this.messageLabel);
-            this.Controls.Add(this.pictureBox2);
+            this.Controls.Add(this.iconTile);
             this.Controls.Add(this.icon);
             this.DoubleBuffered = true;
             this.MaximizeBox = false;
@@ -328,7 +328,7 @@ namespace OBSAREL.Utils
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "OBSARELMessageBox";
             ((System.ComponentModel.ISupportInitialize)(this.icon)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.iconTile)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }
